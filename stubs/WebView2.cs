@@ -67,10 +67,15 @@ namespace Microsoft.Web.WebView2.Core
             _filtros.Add(new Regex("^" + Regex.Escape(uri).Replace("\\*", ".*") + "$"));
         }
 
+        private bool CasaComFiltro(string uri)
+        {
+            return _filtros.Any(f => f.IsMatch(uri));
+        }
+
         public void Navigate(string uri)
         {
             var args = new CoreWebView2WebResourceRequestedEventArgs { Request = new CoreWebView2WebResourceRequest { Uri = uri } };
-            if (_filtros.Any(f => f.IsMatch(uri)))
+            if (CasaComFiltro(uri))
                 WebResourceRequested?.Invoke(this, args);
 
             var resposta = args.Response;
@@ -88,7 +93,7 @@ namespace Microsoft.Web.WebView2.Core
                 resposta.Content.Position = 0;
                 foreach (Match endereco in Regex.Matches(html, @"https?://[^'""\s]+"))
                 {
-                    if (_filtros.Any(f => f.IsMatch(endereco.Value)))
+                    if (CasaComFiltro(endereco.Value))
                         Navigate(endereco.Value);
                 }
             }
