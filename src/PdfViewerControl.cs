@@ -224,7 +224,6 @@ namespace welvevel._0
             var resultados = _pdfIndex
                 .Where(t => t.Text.ToLower().Contains(query))
                 .Select(t => new { Text = t.Text.Trim(), PageNumber = t.PageNumber })
-                .Distinct()
                 .ToList();
 
             if (resultados.Count > 0)
@@ -245,7 +244,7 @@ namespace welvevel._0
                         PageNumber = paginaAtual,
                         OccurrenceIndex = contadorOcorrenciasPorPagina[paginaAtual]
                     };
-                    contadorOcorrenciasPorPagina[paginaAtual]++;
+                    contadorOcorrenciasPorPagina[paginaAtual] += (item.Text.ToLower().Length - item.Text.ToLower().Replace(query, "").Length) / query.Length;
 
                     // Monta o item formatado na ListView
                     var listItem = new ListViewItem($"{searchResult.Text} (Pág {searchResult.PageNumber})");
@@ -440,25 +439,23 @@ namespace welvevel._0
                 let matchesFound = [];
 
                 for (let span of spans) {{
-                    const spanText = span.innerText || span.textContent;
-                    if (spanText.toLowerCase().includes(term)) {{
-                        matchesFound.push(span);
+                    const spanText = (span.innerText || span.textContent).toLowerCase();
+                    for (let i = spanText.indexOf(term); i >= 0; i = spanText.indexOf(term, i + term.length)) {{
+                        matchesFound.push({{ span, index: i }});
                     }}
                 }}
 
-                let targetSpan = null;
+                let targetSpan = null, index = 0;
                 if (occurrenceIndex !== undefined && occurrenceIndex < matchesFound.length) {{
-                    targetSpan = matchesFound[occurrenceIndex];
+                    ({{ span: targetSpan, index }} = matchesFound[occurrenceIndex]);
                 }} else if (matchesFound.length > 0) {{
-                    targetSpan = matchesFound[0];
+                    ({{ span: targetSpan, index }} = matchesFound[0]);
                 }}
 
                 if (targetSpan) {{
                     targetSpan.scrollIntoView({{ behavior: 'smooth', block: 'center', inline: 'center' }});
 
-                    const spanText = targetSpan.innerText || targetSpan.textContent;
                     const textNode = targetSpan.firstChild || targetSpan;
-                    const index = spanText.toLowerCase().indexOf(term);
 
                     const selection = window.getSelection();
                     selection.removeAllRanges();

@@ -15,12 +15,12 @@ namespace welvevel._0.Tests
 {
     public static class Ajuda
     {
-        // Esquema de duas páginas: R12 e R120 na primeira, R12 na segunda
+        // Esquema de duas páginas: R12 duas vezes, C22 e R120 na primeira, R12 na segunda
         public static byte[] CriarPdf()
         {
             var builder = new PdfDocumentBuilder();
             var fonte = builder.AddStandard14Font(Standard14Font.Helvetica);
-            builder.AddPage(PageSize.A4).AddText("R12 C3 R120", 12, new PdfPoint(50, 700), fonte);
+            builder.AddPage(PageSize.A4).AddText("R12 C22 R12 R120", 12, new PdfPoint(50, 700), fonte);
             builder.AddPage(PageSize.A4).AddText("Q1 R12", 12, new PdfPoint(50, 700), fonte);
             return builder.Build();
         }

@@ -74,7 +74,7 @@ namespace welvevel._0.Tests
             Caixa.Text = "r12";
             Ajuda.Disparar(Caixa, "OnKeyDown", new KeyEventArgs(Keys.Return));
 
-            Assert.Equal(new[] { "R12 (Pág 1)", "R120 (Pág 1)", "R12 (Pág 2)" }, Linhas());
+            Assert.Equal(new[] { "R12 (Pág 1)", "R12 (Pág 1)", "R120 (Pág 1)", "R12 (Pág 2)" }, Linhas());
             Assert.True(Lista.Parent.Visible);
             Assert.Contains("script: pdfSelecaoNativaIBeam('r12', 1, 0)", SaidaNova());
 
@@ -90,7 +90,7 @@ namespace welvevel._0.Tests
             SaidaNova();
 
             Buscar("   ");
-            Assert.Equal(3, Linhas().Length);
+            Assert.Equal(4, Linhas().Length);
             Assert.True(Lista.Parent.Visible);
             Assert.Equal("", SaidaNova());
 
@@ -102,13 +102,14 @@ namespace welvevel._0.Tests
         public void CliqueNumaLinha_SelecionaAOcorrenciaNaPagina()
         {
             _viewer.AbrirPdf(_pdf);
-            Buscar("r12");
+            Buscar("2");
             SaidaNova();
 
-            Lista.Items[1].Selected = true;
+            // Na página 1 o "2" aparece em R12, duas vezes em C22, em R12 de novo e em R120: este é o quinto
+            Lista.Items[3].Selected = true;
             Ajuda.Disparar(Lista, "OnClick", EventArgs.Empty);
 
-            Assert.Contains("script: pdfSelecaoNativaIBeam('r12', 1, 1)", SaidaNova());
+            Assert.Contains("script: pdfSelecaoNativaIBeam('2', 1, 4)", SaidaNova());
         }
 
         [Fact]
