@@ -244,7 +244,9 @@ namespace welvevel._0
                         PageNumber = paginaAtual,
                         OccurrenceIndex = contadorOcorrenciasPorPagina[paginaAtual]
                     };
-                    contadorOcorrenciasPorPagina[paginaAtual] += (item.Text.ToLower().Length - item.Text.ToLower().Replace(query, "").Length) / query.Length;
+                    // Avança uma posição por trecho do termo dentro da palavra, como o script conta na página
+                    string textoMinusculo = item.Text.ToLower();
+                    contadorOcorrenciasPorPagina[paginaAtual] += (textoMinusculo.Length - textoMinusculo.Replace(query, "").Length) / query.Length;
 
                     // Monta o item formatado na ListView
                     var listItem = new ListViewItem($"{searchResult.Text} (Pág {searchResult.PageNumber})");
