@@ -223,7 +223,6 @@ namespace welvevel._0
             // Filtra os resultados em memória
             var resultados = _pdfIndex
                 .Where(t => t.Text.ToLower().Contains(query))
-                .Select(t => new { Text = t.Text.Trim(), PageNumber = t.PageNumber })
                 .ToList();
 
             if (resultados.Count > 0)
