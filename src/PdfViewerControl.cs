@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -36,8 +35,6 @@ namespace welvevel._0
         private byte[] _pdfBytes = null;
         private string _pdfId = Guid.NewGuid().ToString("N");
         private List<PdfToken> _pdfIndex = new List<PdfToken>();
-
-        private IContainer components = null;
 
         public class PdfToken { public int PageNumber { get; set; } public string Text { get; set; } }
         public class PdfSearchResult { public int PageNumber { get; set; } public string Text { get; set; } public int OccurrenceIndex { get; set; } }
