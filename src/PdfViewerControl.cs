@@ -75,7 +75,7 @@ namespace welvevel._0
             // --- NAVEGADOR PRINCIPAL ---
             web = new WebView2 { Dock = DockStyle.Fill };
 
-            // --- PAINEL DE OCORRÊNCIAS SUSPENSO (COMO UM POPUP FLOTANTE) ---
+            // --- PAINEL DE OCORRÊNCIAS SUSPENSO (COMO UM POPUP FLUTUANTE) ---
             panelResults = new Panel
             {
                 Size = new Size(290, 260),
@@ -110,7 +110,7 @@ namespace welvevel._0
             panelResults.Controls.Add(btnCloseResults);
             panelResults.Controls.Add(lstResults);
 
-            // ORDEM CORRETA: Adiciona o Painel SOBRE o Web (Troca de camadas)
+            // Adiciona o Painel SOBRE o Web
             this.Controls.Add(panelResults);
             this.Controls.Add(web);
             this.Controls.Add(navbar);
